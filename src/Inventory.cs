@@ -80,7 +80,7 @@ public class Inventory : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Empty-slot code; it resolves to Items[3] in ItemsSprite, so that registry entry is what
+        // Empty-slot code; it resolves to Items[0] in ItemsSprite, so that registry entry is what
         // an empty slot shows.
         nothing = "30";
         newGame = 0;
@@ -116,8 +116,9 @@ public class Inventory : MonoBehaviour
         Slots.Insert(6, "22");
         Slots.Insert(7, "10");
 
-        // UpdateSlots also saves, so the starting contents are written to the active save slot on
-        // Start.
+        // A saved hotbar for the active save slot replaces the starting contents; UpdateSlots then
+        // saves what is shown.
+        LoadInventory();
         UpdateSlots();
         
         for (int i = 0; i < GameObjects.Count; i++)
@@ -575,11 +576,11 @@ public class Inventory : MonoBehaviour
             MouseSlot.GetComponent<Image>().sprite = ItemsSprite(nothing);
             MouseSlot.gameObject.transform.GetChild(0).gameObject.SetActive(false);
 
-            // The carried stack goes back to its source slot using the number on the mouse label,
-            // so that label must always match the carried count.
+            // The carried stack goes back to its source slot, joining what a half pickup left there,
+            // using the number on the mouse label, so that label must always match the carried count.
             Slots[preSpritePosition] = followSpritePosition;
             string UpdateNumber = MouseSlot.gameObject.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text;
-            ItemNumber[preSpritePosition] = Convert.ToInt32(UpdateNumber);
+            ItemNumber[preSpritePosition] += Convert.ToInt32(UpdateNumber);
 
             follow = false;
             UpdateSlots();
