@@ -70,7 +70,6 @@ public class EnemyScript : MonoBehaviour
                 walk(0f);
             }
 
-            // When not chasing, frontX stays 0, so the tile check below looks at world column 0.
             if (moveInput == 1f) // tile in front of the enemy
             {
                 frontX = (int)Math.Floor(transform.position.x + 1f);
@@ -91,7 +90,8 @@ public class EnemyScript : MonoBehaviour
         int tempMPY = Convert.ToInt32(pr.MapPosition.y);
         // Turns the world position into a tilemap cell by subtracting the map offset from pr.
         Vector3Int MapPos = new Vector3Int(frontX - tempMPX, frontY - tempMPY, 0);
-        if (Map.GetTile(MapPos) != null) // jump over the tile in front
+        // Only a chasing enemy that walks has a cell in front of it.
+        if (PlayerEntered && moveInput != 0f && Map.GetTile(MapPos) != null) // jump over the tile in front
         {
             Jump();
         }
