@@ -57,15 +57,14 @@ namespace UnityEngine
             }
         }
 
-        internal static void Call(object target, string method, params object[] args)
+        internal static void Call(Component target, string method, params object[] args)
         {
-            if (target is Object o && o.destroyed) return;
             (Type, string) key = (target.GetType(), method);
             if (!methods.TryGetValue(key, out MethodInfo info))
             {
                 methods[key] = info = key.Item1.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             }
-            if (info != null && (!(target is Component c) || c.gameObject.activeInHierarchy))
+            if (info != null && !target.destroyed && target.gameObject.activeInHierarchy)
             {
                 info.Invoke(target, BindingFlags.DoNotWrapExceptions, null, info.GetParameters().Length == 0 ? null : args, null);
             }

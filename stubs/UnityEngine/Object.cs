@@ -42,10 +42,6 @@ namespace UnityEngine
             copy.transform.SetParent(parent);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            foreach (MonoBehaviour behaviour in map.Values.OfType<MonoBehaviour>())
-            {
-                Engine.Call(behaviour, "Awake");
-            }
             return copy;
         }
 
