@@ -29,7 +29,7 @@ namespace UnityEngine
         /// <summary>The components of type T on active scene objects.</summary>
         public static List<T> FindAll<T>() => Live().SelectMany(o => o.components.OfType<T>()).ToList();
 
-        internal static List<GameObject> Live() => objects.Where(o => o.inScene && o.activeInHierarchy).ToList();
+        internal static IEnumerable<GameObject> Live() => objects.Where(o => o.inScene && o.activeInHierarchy);
 
         /// <summary>
         /// Runs frames: Start of each behaviour not yet started, FixedUpdate, Update, the coroutines that
