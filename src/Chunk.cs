@@ -200,7 +200,7 @@ public class Chunk : MonoBehaviour
         ItemsToSave = new List<float>();
         foreach (Transform item in ItemsRoot.transform)
         {
-            Vector3Int itemPos = new Vector3Int((int)item.position.x, (int)item.position.y, 0);
+            Vector3Int itemPos = new Vector3Int((int)Math.Floor(item.position.x), (int)Math.Floor(item.position.y), 0);
             // Steps x down to the chunk's start, a multiple of size; with size 16, x 37 becomes
             // 32. For negative x, the C# remainder keeps this from reaching the chunk below.
             for (int i = 0; i < g.size; i++)
@@ -233,8 +233,8 @@ public class Chunk : MonoBehaviour
             if (itemPos == Position)
             {
                 Debug.Log(item.position);
-                // The code is a category digit followed by the index; only its first two
-                // characters are read, so only the index's first digit is stored.
+                // The code is a category digit followed by the index, which may have more than one
+                // digit.
                 string BlockSaveNum = ""; // 1 = block 2 = tool 3 = item [digit] = assset number on list
                 for (int i = 0; i < ir.Blocks.Length; i++)
                 {
@@ -263,9 +263,9 @@ public class Chunk : MonoBehaviour
                     }
                 }
 
-                // Subtracting 48, the character '0', turns each digit character into its number.
+                // Subtracting 48, the character '0', turns the category digit into its number.
                 int BlockInt = (int)BlockSaveNum[0] - 48;
-                int NumberInt = (int)BlockSaveNum[1] - 48;
+                int NumberInt = Convert.ToInt32(BlockSaveNum.Substring(1));
 
                 ItemsToSave.Add(item.position.x);
                 ItemsToSave.Add(item.position.y);

@@ -26,10 +26,10 @@ public class HoldingItem : MonoBehaviour
     public void changeHoldedItem()
     {
         clearItems();
-        // currentItem is a type digit followed by an index digit, the same scheme used for saved
-        // items, so only indices 0 to 9 can be read.
+        // currentItem is a type digit followed by the index digits, the same scheme used for saved
+        // items.
         char BlockType = i.currentItem[0]; //gets what type the current item is (i.e tool or block)
-        int Num = Convert.ToInt32(new string(i.currentItem[1], 1));
+        int Num = Convert.ToInt32(i.currentItem.Substring(1));
         // Shows every held object whose sprite matches the registry entry for the slot.
         for (int i = 0; i < HoldingItems.Count; i++) //loops through al holding items to see which one is the one on the slot
         {

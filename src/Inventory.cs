@@ -12,8 +12,8 @@ using System.IO;
 public class Inventory : MonoBehaviour
 {
     /// <summary>
-    /// Each entry is a two-character code: first digit picks the registry array (1 Blocks, 2 Tools,
-    /// 3 Items), second digit is the index, so only indices 0-9 can be stored.
+    /// Each entry is a code: first digit picks the registry array (1 Blocks, 2 Tools, 3 Items), the
+    /// digits after it are the index.
     /// </summary>
     [HideInInspector]
     public List<string> Slots = new List<string>();
@@ -158,8 +158,7 @@ public class Inventory : MonoBehaviour
         {
             if(ir.Blocks[i].GetComponent<SpriteRenderer>().sprite == ItemsSprite(Slots[currentPosition]))
             {
-                // Example: Blocks[2] gives "12"; an index of 10 or more would produce a
-                // three-character code that ItemsSprite reads only two digits of.
+                // Example: Blocks[2] gives "12", Blocks[10] gives "110".
                 x = "1" + i;
                 return x;
             }
@@ -245,6 +244,7 @@ public class Inventory : MonoBehaviour
         else if(x != preSlot)
         {
                preSlot = x;
+               Clicktimer = 0;
         }
         else if(Clicktimer > 0.5f)
         {
@@ -420,8 +420,8 @@ public class Inventory : MonoBehaviour
     public Sprite ItemsSprite(string x)
     {
         char theClass = x[0];
-        // Converts the digit character to its number, e.g. '7' - '0' = 7.
-        int position = x[1] - '0';
+        // The digits after the class are the index, e.g. "110" is Blocks[10].
+        int position = Convert.ToInt32(x.Substring(1));
         
         switch(theClass)
         {
@@ -501,7 +501,7 @@ public class Inventory : MonoBehaviour
         string p = Slots[x];
         
         char theClass = p[0];
-        char position = p[1];
+        string position = p.Substring(1);
         
         Drop(theClass, position);
         
@@ -521,7 +521,7 @@ public class Inventory : MonoBehaviour
             {
                 string p = followSpritePosition;
                 char theClass = p[0];
-                char position = p[1];
+                string position = p.Substring(1);
                 Drop(theClass, position);
             }
             follow = false;
@@ -530,19 +530,18 @@ public class Inventory : MonoBehaviour
 
             MouseSlot.gameObject.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = "0";
             
-            // The source slot was already emptied on pickup or holds the swapped stack, so this
-            // zeroes that slot too.
-            ItemNumber[preSpritePosition] = 0;
+            // Only the carried stack is cleared; what a half pickup left in the source slot stays.
+            preItemNumber = 0;
             followSpritePosition = nothing;
             currentItem = nothing;
             
             UpdateSlots();
             hi.changeHoldedItem();
     }
-    void Drop(char Class, char pos)
+    void Drop(char Class, string pos)
     {
         
-        int position = pos - '0';
+        int position = Convert.ToInt32(pos);
         
         switch(Class)
         {

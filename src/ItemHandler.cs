@@ -73,6 +73,9 @@ public class ItemHandler : MonoBehaviour
             if(inventory.full == false)
             {
                 Destroy(gameObject);
+                // The destroy waits for the end of the frame; this keeps the frame's other physics
+                // steps from adding the item again.
+                dropped = true;
             }
         }
     }

@@ -80,6 +80,8 @@ public class HotbarTests : Play
     [Fact]
     public void DoubleClickDropsOneItemAtThePlayer()
     {
+        inv.SlotButton(1);
+        Engine.Frame(60);
         inv.SlotButton(2);
         Engine.Frame(5);
         inv.SlotButton(2);
@@ -110,12 +112,12 @@ public class HotbarTests : Play
         ReleaseRight();
         Assert.Equal(("10", 15), (inv.Slots[7], inv.ItemNumber[7]));
 
-        Hold(5);
+        Hold(5, shift: true);
         inv.SlotButton(6);
-        Assert.Equal(("21", 10, "10"), (inv.Slots[6], inv.ItemNumber[6], MouseCount()));
+        Assert.Equal(("21", 5, "10"), (inv.Slots[6], inv.ItemNumber[6], MouseCount()));
         ReleaseRight();
         Assert.Equal(10, Dropped().Count(d => SpriteOf(d.gameObject) == SpriteOf(ir.Tools[2])));
-        Assert.Equal((false, 0), (inv.follow, inv.ItemNumber[5]));
+        Assert.Equal((false, 5), (inv.follow, inv.ItemNumber[5]));
     }
 
     [Fact]
@@ -128,6 +130,7 @@ public class HotbarTests : Play
         Engine.Frame(30);
         Assert.False(item == null);
         item.SendMessage("OnCollisionStay2D", new Collision2D(player));
+        item.SendMessage("OnCollisionStay2D", new Collision2D(player)); // a second physics step in the frame
         Engine.Frame();
         Assert.True(item == null);
         Assert.Equal(21, inv.ItemNumber[7]);
@@ -164,5 +167,14 @@ public class HotbarTests : Play
         Assert.Equal(SpriteOf(ir.Items[1]), inv.ItemsSprite("31"));
         Assert.Equal(SpriteOf(ir.Items[0]), inv.ItemsSprite("30"));
         Assert.Equal(SpriteOf(ir.Items[0]), inv.ItemsSprite("92"));
+
+        ir.Blocks = Enumerable.Repeat(ir.Blocks[0], 10).Append(ir.Blocks[3]).ToArray(); // Blocks[10] is wood
+        inv.Slots[0] = "110";
+        inv.ItemNumber[0] = 2;
+        inv.SlotButton(0);
+        inv.SlotButton(0); // drops one
+        Engine.Frame();
+        Assert.Equal(SpriteOf(ir.Blocks[10]), SpriteOf(Assert.Single(Dropped()).gameObject));
+        Assert.Equal(new[] { SpriteOf(ir.Blocks[10]) }, One<HoldingItem>().HoldingItems.Where(h => h.activeSelf).Select(SpriteOf));
     }
 }

@@ -184,7 +184,8 @@ public class WorldTests : Play
     {
         StartGame(1);
         ItemRegistry ir = One<ItemRegistry>();
-        GameObject[] items = { Drop(ir.Tools[1], 5, 3), Drop(ir.Items[1], -3.5f, 2), Drop(ir.Blocks[3], 20.5f, 17.9f) };
+        ir.Blocks = Enumerable.Repeat(ir.Blocks[0], 10).Append(ir.Blocks[3]).ToArray(); // Blocks[10] is wood
+        GameObject[] items = { Drop(ir.Tools[1], 5, 3), Drop(ir.Items[1], -3.5f, 2), Drop(ir.Blocks[10], 20.5f, 17.9f) };
         ChunkAt(0, 16).Save();
         ChunkAt(0, 0).Save();
         ChunkAt(-16, 0).Save();
@@ -192,7 +193,7 @@ public class WorldTests : Play
         Assert.Empty(SaveSystem.LoadMap("0,160", 1).ItemsToSave);
         Assert.Equal(new List<float> { 5, 3, 2, 1 }, SaveSystem.LoadMap("0,00", 1).ItemsToSave);
         Assert.Equal(new List<float> { -3.5f, 2, 3, 1 }, SaveSystem.LoadMap("-16,00", 1).ItemsToSave);
-        Assert.Equal(new List<float> { 20.5f, 17.9f, 1, 3 }, SaveSystem.LoadMap("16,160", 1).ItemsToSave);
+        Assert.Equal(new List<float> { 20.5f, 17.9f, 1, 10 }, SaveSystem.LoadMap("16,160", 1).ItemsToSave);
         Engine.Frame();
         Assert.All(items, item => Assert.True(item == null));
     }
