@@ -594,15 +594,15 @@ public class Inventory : MonoBehaviour
         // Save slot 0 or any value outside 1-3 writes nothing.
         if(newGame == 1)
         {
-            SaveSystem1.SaveInventory(this, "1");        
+            SaveSystem.SaveInventory(this, "1");        
         }
         else if(newGame == 2)
         {
-            SaveSystem1.SaveInventory(this, "2"); 
+            SaveSystem.SaveInventory(this, "2"); 
         }
         else if(newGame == 3)
         {
-            SaveSystem1.SaveInventory(this, "3");
+            SaveSystem.SaveInventory(this, "3");
         }
         
     }
@@ -619,19 +619,19 @@ public class Inventory : MonoBehaviour
         
             if(newGame == 1 && File.Exists(path1Data))
             {
-                InventoryData data = SaveSystem1.LoadInventory("1");
+                InventoryData data = SaveSystem.LoadInventory("1");
                 Slots = data.Slots;
                 ItemNumber = data.ItemNumber;
             }
             else if(newGame == 2 && File.Exists(path2Data))
             {
-                InventoryData data = SaveSystem1.LoadInventory("2");
+                InventoryData data = SaveSystem.LoadInventory("2");
                 Slots = data.Slots;
                 ItemNumber = data.ItemNumber;
             }
             else if(newGame == 3 && File.Exists(path3Data))
             {
-                InventoryData data = SaveSystem1.LoadInventory("3");
+                InventoryData data = SaveSystem.LoadInventory("3");
                 Slots = data.Slots;
                 ItemNumber = data.ItemNumber;
             }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Save files under persistentDataPath: chunks in mapData&lt;slot&gt;, the seed in
 /// seedData&lt;slot&gt;, both named MapPath + "." + name, and the save slots in gameData.
 /// </summary>
-public static class SaveSystem
+public static partial class SaveSystem
 {
     public static string MapPath = "map";
 

@@ -53,7 +53,7 @@ public class HotbarTests : Play
         Transform empty = SlotButton(0).GetChild(0);
         Assert.Equal(SpriteOf(ir.Items[0]), empty.GetComponent<Image>().sprite);
         Assert.False(empty.GetChild(0).gameObject.activeSelf);
-        Assert.Equal(inv.ItemNumber, SaveSystem1.LoadInventory("1").ItemNumber);
+        Assert.Equal(inv.ItemNumber, SaveSystem.LoadInventory("1").ItemNumber);
 
         inv.SlotButton(1);
         inv.SlotButton(1); // drops one, and saves
