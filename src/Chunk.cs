@@ -263,8 +263,7 @@ public class Chunk : MonoBehaviour
                     }
                 }
 
-                // Subtracting 48, the character '0', turns the category digit into its number.
-                int BlockInt = (int)BlockSaveNum[0] - 48;
+                int BlockInt = BlockSaveNum[0] - '0';
                 int NumberInt = Convert.ToInt32(BlockSaveNum.Substring(1));
 
                 ItemsToSave.Add(item.position.x);
@@ -369,7 +368,7 @@ public class Chunk : MonoBehaviour
 
         for (int i = 0; i < ItemsToSave.Count; i += 4)
         {
-            Vector3 pos = new Vector3(((float)Convert.ToInt64(ItemsToSave[i])), ((float)Convert.ToInt64(ItemsToSave[i + 1])), 0);
+            Vector3 pos = new Vector3(Convert.ToInt64(ItemsToSave[i]), Convert.ToInt64(ItemsToSave[i + 1]), 0);
             int BlockInt = (int)ItemsToSave[i + 2];
             int NumberInt = (int)ItemsToSave[i + 3];
 

@@ -371,7 +371,7 @@ public class Inventory : MonoBehaviour
 
                 // Shift-pickup takes half the stack, rounded down by integer division; a stack of
                 // 1 yields 0, so nothing is picked up.
-                int leftover = Convert.ToInt32(ItemNumber[x] / 2);
+                int leftover = ItemNumber[x] / 2;
 
                 preItemNumber = leftover;
                 follow = true;
