@@ -166,13 +166,6 @@ public class Chunk : MonoBehaviour
             Vector3 pos = tree.transform.position; // position
             Color color = tree.GetComponent<SpriteRenderer>().color; //colur lightning
 
-            // These locals shadow the red field and actually hold the tree's position, not its
-            // colour.
-            float red = pos.x;
-            float gre = pos.y;
-
-            float blu = color.b;
-
             int loadBackground = 0; //foreground or background tree
 
             if (Background)
@@ -181,9 +174,9 @@ public class Chunk : MonoBehaviour
             }
 
 
-            TreesToSave.Add(red); //puts data to list
-            TreesToSave.Add(gre);
-            TreesToSave.Add(blu);
+            TreesToSave.Add(pos.x); //puts data to list
+            TreesToSave.Add(pos.y);
+            TreesToSave.Add(color.b);
             // loadTrees uses this value as the index into g.Trees, so Trees[0] must be the
             // foreground prefab and Trees[1] the background one.
             TreesToSave.Add(loadBackground);

@@ -153,34 +153,30 @@ public class Inventory : MonoBehaviour
     /// </summary>
     private string GetCurrentItem()
     {
-        string x = "30";
         for(int i = 0; i < ir.Blocks.Length; i++)
         {
             if(ir.Blocks[i].GetComponent<SpriteRenderer>().sprite == ItemsSprite(Slots[currentPosition]))
             {
                 // Example: Blocks[2] gives "12", Blocks[10] gives "110".
-                x = "1" + i;
-                return x;
+                return "1" + i;
             }
         }
         for(int i = 0; i < ir.Tools.Length; i++)
         {
             if(ir.Tools[i].GetComponent<SpriteRenderer>().sprite == ItemsSprite(Slots[currentPosition]))
             {
-                x = "2" + i;
-                return x;
+                return "2" + i;
             }
         }
         for(int i = 0; i < ir.Items.Length; i++)
         {
             if(ir.Items[i].GetComponent<SpriteRenderer>().sprite == ItemsSprite(Slots[currentPosition]))
             {
-                x = "3" + i;
-                return x;
+                return "3" + i;
             }
         }
 
-        return x;
+        return nothing;
     }
 
     /// <summary>
@@ -273,14 +269,14 @@ public class Inventory : MonoBehaviour
 
                     follow = true;
 
-                    var aaa = Slots[x];
-                    var bbb = ItemNumber[x];
+                    var slotItem = Slots[x];
+                    var slotNumber = ItemNumber[x];
 
                     Slots[x] = followSpritePosition;
                     ItemNumber[x] = preItemNumber;
 
-                    followSpritePosition = aaa;
-                    preItemNumber = bbb;
+                    followSpritePosition = slotItem;
+                    preItemNumber = slotNumber;
                 }
             else{
                 if(Slots[x] == followSpritePosition)
@@ -463,7 +459,7 @@ public class Inventory : MonoBehaviour
     public void AddItem(string i)
     {
         full = true;
-        bool x = false;
+        bool added = false;
         for(int a = 0; a <= 7; a++)
         {
             if(Slots[a] == i && ItemNumber[a] < 30)
@@ -474,10 +470,10 @@ public class Inventory : MonoBehaviour
                 // Setting the loop variable past the bound ends the loop after the first match.
                 a = 8;
                 full = false;
-                x = true;
+                added = true;
             }
         }
-        if(x == false)
+        if(added == false)
         {
         for(int b = 0; b <= 7; b++)
             {
